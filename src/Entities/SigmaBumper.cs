@@ -121,7 +121,7 @@ public class SigmaBumper : Entity
             light.Visible = true;
             bloom.Visible = true;
             Collidable = true;
-            node++;
+            node += instantMove ? 0 : 1;
 
             // Once node passes the last entry, later hits leave the bumper where it is.
             if (nodes != null && node < nodes.Length && !instantMove)
@@ -136,7 +136,7 @@ public class SigmaBumper : Entity
         }
 
         // With instantMove the glide starts on the first update after a hit, during the cooldown.
-        // The reset at timer 1 then does not move it again.
+        // The reset at timer 1 then neither advances nor moves it again.
         if (timer == 35 && instantMove)
         {
             node++;
