@@ -127,17 +127,17 @@ public class ModTests : IDisposable
     public void SigmaSpinnerV2KillsOnlyWhileItsDashCycleIsDeadly()
     {
         Entity spinner = level.Add("SigmaSpinnerV2", Here, new() { ["CycleOn"] = 2, ["CycleOff"] = 1, ["CycleIndex"] = 0 });
-        level.Player.Dashes = 4;
+        level.Player.Dashes = 5;
 
         List<string> seen = new List<string>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
         {
             level.Player.Dead = false;
             level.Touch(Here + Feet);
             seen.Add(level.Player.Dead + " " + Loader.Animation(spinner));
             level.Player.Dash(Vector2.UnitX);
         }
-        Assert.Equal(new[] { "True active", "True active", "False disabled", "True active" }, seen);
+        Assert.Equal(new[] { "True active", "True active", "False disabled", "True active", "True active" }, seen);
     }
 
     [Fact]
