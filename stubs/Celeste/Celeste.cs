@@ -36,7 +36,7 @@ public class Player : Entity
         Dead = true;
     }
 
-    public Vector2 ExplodeLaunch(Vector2 from, bool snapUp = true, bool sidesOnly = false)
+    public Vector2 ExplodeLaunch(Vector2 from, bool snapUp, bool sidesOnly)
     {
         Vector2 direction = Vector2.Normalize(Position - from);
         Speed = direction * LaunchSpeed;
