@@ -34,13 +34,11 @@ public enum LogLevel
     Verbose
 }
 
+// Logging is the host's and is not rebuilt: nothing here writes a log.
 public static class Logger
 {
-    private static Dictionary<string, LogLevel> levels = new Dictionary<string, LogLevel>();
-
     public static void SetLogLevel(string tag, LogLevel level)
     {
-        levels[tag] = level;
     }
 }
 
