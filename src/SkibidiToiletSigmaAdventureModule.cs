@@ -29,19 +29,19 @@ public class SkibidiToiletSigmaAdventureModule : EverestModule {
     }
     public override void Load()
     {
-        Everest.Events.Player.OnAfterUpdate += SkibidiDashRemove;
+        Everest.Events.Player.OnAfterUpdate += UpdateSkibidiDash;
     }
 
     public override void Unload()
     {
-        Everest.Events.Player.OnAfterUpdate -= SkibidiDashRemove;
+        Everest.Events.Player.OnAfterUpdate -= UpdateSkibidiDash;
     }
 
     /// <summary>
     /// Copies the player's dash count after every player update, so entities can read it without a
     /// Player reference. SigmaSpinner picks its sprite from this value.
     /// </summary>
-    static void SkibidiDashRemove(Player player)
+    static void UpdateSkibidiDash(Player player)
     {
         SkibidiDash = player.Dashes;
     }
