@@ -172,7 +172,7 @@ public class SigmaBumper : Entity
     }
     private void OnPlayer(Player player)
     {
-        Vector2 vector = player.ExplodeLaunch(Position, false, false);
+        player.ExplodeLaunch(Position, false, false);
         sprite.Play("hit", restart: true);
         Audio.Play("event:/game/06_reflection/pinballbumper_hit", Position);
         timer = respawntime;

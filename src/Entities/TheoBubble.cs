@@ -103,7 +103,6 @@ public class TheoBubble : Entity
     }
     private void OnHoldable(Holdable holdable)
     {
-        Vector2 temppos = holdable.Entity.Position;
         if (holdTime > 10)
         {
             holdable.Entity.Position = position;
@@ -112,7 +111,7 @@ public class TheoBubble : Entity
         {
             // Closes a third of the remaining gap per contact. A 30-pixel gap becomes 20, then
             // about 13. After about 11 contacts it snaps onto the point.
-            holdable.Entity.Position -= (temppos - position) / 3;
+            holdable.Entity.Position -= (holdable.Entity.Position - position) / 3;
             holdable.SetSpeed(new Vector2(0,0));
             holdTime++;
         }
