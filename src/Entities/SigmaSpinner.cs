@@ -58,7 +58,7 @@ public class SigmaSpinner : Entity
         // Reads the live player value, not the mirrored one.
         if (player.Dashes != DashesRequired)
         {
-            player.Die(new Vector2(0,0));
+            player.Die(Vector2.Zero);
         }
     }
 }

@@ -74,7 +74,7 @@ public class SigmaSpinnerV2 : Entity
     {
         if (CyclePart)
         {
-            player.Die(new Vector2(1f,1f));
+            player.Die(Vector2.One);
         }
     }
     private void OnDash(Vector2 dashDirection)

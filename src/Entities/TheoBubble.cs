@@ -112,7 +112,7 @@ public class TheoBubble : Entity
             // Closes a third of the remaining gap per contact. A 30-pixel gap becomes 20, then
             // about 13. After about 11 contacts it snaps onto the point.
             holdable.Entity.Position -= (holdable.Entity.Position - position) / 3;
-            holdable.SetSpeed(new Vector2(0,0));
+            holdable.SetSpeed(Vector2.Zero);
             holdTime++;
         }
         if (holding)
