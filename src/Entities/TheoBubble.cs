@@ -15,7 +15,7 @@ public class TheoBubble : Entity
 
     private Sprite sprite;
 
-    private Vector2 position;
+    private Vector2 holdPosition;
 
     private bool holding = false;
     /// <summary>
@@ -37,7 +37,7 @@ public class TheoBubble : Entity
         uses = data.Int("uses");
 
         // Held objects are pulled toward a point 10 below the entity.
-        position = data.Position + offset + new Vector2(0,10f);
+        holdPosition = data.Position + offset + new Vector2(0,10f);
 
         if (data.Bool("invisible"))
         {
@@ -105,13 +105,13 @@ public class TheoBubble : Entity
     {
         if (holdTime > 10)
         {
-            holdable.Entity.Position = position;
+            holdable.Entity.Position = holdPosition;
         }
         else
         {
             // Closes a third of the remaining gap per contact. A 30-pixel gap becomes 20, then
             // about 13. After about 11 contacts it snaps onto the point.
-            holdable.Entity.Position -= (holdable.Entity.Position - position) / 3;
+            holdable.Entity.Position -= (holdable.Entity.Position - holdPosition) / 3;
             holdable.SetSpeed(Vector2.Zero);
             holdTime++;
         }
